@@ -1,0 +1,5 @@
+public class CommonMesClass
+{
+    public int key;
+    public int value;
+}

@@ -1,0 +1,26 @@
+using Sodao.FastSocket.Client;
+using Sodao.FastSocket.Client.Messaging;
+using Sodao.FastSocket.Client.Protocol;
+using Sodao.FastSocket.SocketBase;
+
+namespace Sodao.FastSocket.Client
+{
+	public abstract class LcClientBase : SocketClient<Sodao.FastSocket.Client.Messaging.CommandLineMessage>
+	{
+		public override void OnReceive(ClientPeer clientPeer, CommandLineMessage message)
+		{
+			// Only CmdName is forwarded; other parts of the message are dropped here.
+			OnReceive(clientPeer, message.CmdName);
+		}
+
+		public abstract void OnReceive(ClientPeer clientPeer, string Json);
+
+		/// <summary>
+		/// Every client reads with CommandLineProtocol.
+		/// </summary>
+		public LcClientBase()
+			: base((Sodao.FastSocket.Client.Protocol.IProtocol<Sodao.FastSocket.Client.Messaging.CommandLineMessage>)new CommandLineProtocol())
+		{
+		}
+	}
+}
