@@ -104,8 +104,7 @@ public class BigVerssionUpdate
     }
     void Update()
     {
-
-
+        ShowProgress();
     }
     void ShowProgress()
     {
@@ -130,6 +129,7 @@ public class BigVerssionUpdate
                 text.text = "100%";
                 slider.value = 1f;
                 transform.gameObject.SetActive(false);
+                BDFramework.BDLauncher.OnUpdate -= this.Update;
                 if (ThirdParty.instance.SDKVersion <= 24)
                 {
                     RequestQX();
@@ -149,7 +149,7 @@ public class BigVerssionUpdate
     {
         httpThreadFinish = false;
 
-        GameObject prefab = GameObject.Instantiate(ResourceMgr.BResources.Load<GameObject>("Tips", "ImportantTip"));
+        GameObject prefab = GameObject.Instantiate(BDFramework.ResourceMgr.BResources.Load<GameObject>("Tips", "ImportantTip"));
         prefab.transform.SetParent(transform.parent, false);
         prefab.SetActive(true);
         prefab.transform.localPosition = Vector3.zero;
@@ -200,7 +200,7 @@ public class BigVerssionUpdate
     public IEnumerator NextRequse()
     {
         yield return new WaitForSeconds(2);
-
+        RequestQX();
     }
 
     /// <summary>

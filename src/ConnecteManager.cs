@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Timers;
 using BDFramework;
-using BDFramework.DataListenerServer;
 using Newtonsoft.Json;
 using Sodao.FastSocket.SocketBase;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using BDFramework;
-using BDFramework.Core.Tools;
-using BDFramework.DataListenerService;
 using BDFramework.ResourceMgr;
 using Newtonsoft.Json;
 using System;

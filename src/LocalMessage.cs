@@ -1,5 +1,3 @@
-using UnityEngine.Audio;
-
 /// <summary>
 /// Message keys for data listeners. Sender and listener must use the same string.
 /// </summary>

@@ -75,7 +75,9 @@ public class RecordBtnManager : Button, IPointerClickHandler
 
     public void RemoveAllFunction()
     {
-
+        HideChatPanel = null;
+        ShowRecordingFunction = null;
+        CancelRecordingFunction = null;
     }
     /// <summary>
     /// This only animates under a parent named "yuyinPage". Every 0.5 s the next of the Images

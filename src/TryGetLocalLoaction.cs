@@ -31,6 +31,10 @@ public class TryGetLocalLoaction : MonoBehaviour
     /// </summary>
     public static string Loaction = string.Empty;
     public static bool CanNotGetLoction = false;
+    /// <summary>
+    /// 地图服务地址, used by both requests
+    /// </summary>
+    public static string MapServiceUrl = "http://api.map.baidu.com/";
 
 
     //------------------------------------------------------
@@ -165,7 +169,7 @@ public class TryGetLocalLoaction : MonoBehaviour
 
         // geoconv takes longitude before latitude. from and to select the coordinate systems
         // converted between.
-        string sb2 = "http://api.map.baidu.com/geoconv/v1/?coords=" + lng + "," + lat + "&from=1&to=5&ak=YOUR_BAIDU_AK";
+        string sb2 = MapServiceUrl + "geoconv/v1/?coords=" + lng + "," + lat + "&from=1&to=5&ak=YOUR_BAIDU_AK";
 
         WWW ww = new WWW(sb2);
         yield return ww;
@@ -182,7 +186,7 @@ public class TryGetLocalLoaction : MonoBehaviour
 
                 // geocoder wants "lat,lng", so the converted y goes first. For example, x=116.40
                 // and y=39.91 gives location=39.91,116.40.
-                string sb = "http://api.map.baidu.com/geocoder/v2/?output=json&ak=YOUR_BAIDU_AK&location=" + locationdata["result"][0]["y"].ToString() + "," + locationdata["result"][0]["x"].ToString();
+                string sb = MapServiceUrl + "geocoder/v2/?output=json&ak=YOUR_BAIDU_AK&location=" + locationdata["result"][0]["y"].ToString() + "," + locationdata["result"][0]["x"].ToString();
 
                 WWW www = new WWW(sb);
 

@@ -54,8 +54,6 @@ namespace BDFramework
                 else
                 {
 
-                    // File.Create needs the folder to exist; otherwise the catch below re-queues
-                    // the name.
                     string spath = Application.persistentDataPath + "/" + path + name;
 
                     dd.SetData(LocalMessage.LoadAssetBundleProcess, $"正在加载请稍后...{count-Queuename.Count}/{count}", true);
@@ -82,8 +80,12 @@ namespace BDFramework
 
                         try
                         {
+                            // A failed request (e.g. a 404) is re-queued by the catch below.
+                            if (uwr.isNetworkError || uwr.isHttpError)
+                                throw new Exception(uwr.error);
                             byte[] b = uwr.downloadHandler.data;
 
+                            Directory.CreateDirectory(spath1);
                             FileStream fs = File.Create(spath);
                             fs.Write(b, 0, b.Length);
                             fs.Flush();
