@@ -46,6 +46,7 @@ public  class SoundManger : MonoSingleton<SoundManger>
         }
         else
         {
+            bg_on = shengying_on = yinxiao_on = yinxiao1_on = yinxiao2_on = true;
             PlayerPrefs.SetInt("localSoundSwitch_audioSource_bg", 1);
             PlayerPrefs.SetInt("localSoundSwitch_audioSource_shengyin", 1);
             PlayerPrefs.SetInt("localSoundSwitch_audioSource_yinxiao", 1);

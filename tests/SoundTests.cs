@@ -32,6 +32,9 @@ public class SoundTests : GameTest
         Assert.Same(bg, s[0].clip);
         Assert.Same(hit, s[4].clip);
         Assert.True(s[0].isPlaying && s[1].isPlaying && s[4].isPlaying && !s[2].isPlaying);
+        SoundManger.instance.StopAllAudio();
+        SoundManger.instance.RefuseAllSound();
+        Assert.True(s[0].isPlaying);
 
         AudioClip voice = Clip("Chat/v", 2);
         SoundManger.instance.PlayChatVoice("Chat", "v");
