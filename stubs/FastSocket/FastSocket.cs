@@ -16,6 +16,7 @@ namespace Sodao.FastSocket.Client
         private readonly ClientPeer peer;
         private readonly object sendLock = new object();
         private TcpClient tcp;
+        private Thread reader;
         private NetworkStream stream;
 
         public string PublicIpAddress { get; set; }
@@ -31,7 +32,7 @@ namespace Sodao.FastSocket.Client
         {
             int colon = address.LastIndexOf(':');
             TcpClient client = tcp = new TcpClient();
-            Thread thread = new Thread(() => Run(client, address.Substring(0, colon), int.Parse(address.Substring(colon + 1))));
+            Thread thread = reader = new Thread(() => Run(client, address.Substring(0, colon), int.Parse(address.Substring(colon + 1))));
             thread.IsBackground = true;
             thread.Start();
         }
@@ -107,12 +108,16 @@ namespace Sodao.FastSocket.Client
             }
         }
 
-        // Closes the connection; its thread then calls OnClose.
+        // Closes the connection; its thread then calls OnClose, which a caller on another thread waits for.
         public void Stop()
         {
             if (tcp != null)
             {
                 tcp.Close();
+                if (reader != Thread.CurrentThread)
+                {
+                    reader.Join(1000);
+                }
             }
         }
 
