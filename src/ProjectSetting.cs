@@ -22,7 +22,7 @@ public class ProjectSetting : MonoSingleton<ProjectSetting>
     public int VersionCode=0;
     public int QuDaoHao = 0;
 
-    private float doubleClickStart = 0;
+    private float doubleClickStart = float.NegativeInfinity;
     private float doubleClickTime = 2;
 
     /// <summary>
