@@ -124,9 +124,9 @@ public unsafe class ClrBindingTests : GameTest
         RectMask2D mask = new GameObject("mask").AddComponent<RectMask2D>();
         ((RectTransform)mask.transform).sizeDelta = new Vector2(10, 20);
         MethodInfo method = typeof(Clipping).GetMethod("FindCullAndClipWorldRect");
+        StackObject* stack = stackalloc StackObject[3];
         foreach (var masks in new[] { new List<RectMask2D> { mask }, new List<RectMask2D>() })
         {
-            StackObject* stack = stackalloc StackObject[3];
             stack->ObjectType = ObjectTypes.Integer;
             stack->Value = masks.Count == 0 ? 1 : 0;
             StackObject* esp = ILIntepreter.PushObject(stack + 1, intp.ManagedStack, masks);
