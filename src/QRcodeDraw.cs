@@ -73,7 +73,7 @@ public class QRcodeDraw
         {
             for (int y = 0; y < w; y++)
             {
-                if (bm[x, y])
+                if (bm[y, x])
                 {
                     map.SetPixel(y, x, Color.black);
                 }

@@ -85,6 +85,15 @@ public class ConnecteManagerTests : GameTest
     }
 
     [Fact]
+    public void AnAddressWithNoPortLeavesTheLinkDown()
+    {
+        var state = Listen("NetData", "ReceiveConnectStatic");
+        Scene(false);
+        File.WriteAllText(Path.Combine(Folder, "cdn", "ip.txt"), s.Game.Address.Split(':')[0]);
+        Assert.True(RunUntil(() => state.Count == 1) && !(bool)state[0]);
+    }
+
+    [Fact]
     public void LongPauseDropsTheLinkAndFocusRelinks()
     {
         Scene();

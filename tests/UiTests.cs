@@ -41,6 +41,9 @@ public class UiTests : GameTest
         t = QRcodeDraw.CreateQRImage(Content, 200, 200, icon);
         Assert.Equal(new Color(1, 0, 0), t.GetPixel(100, 100));
         Assert.Equal(Content, Decode(t));
+        string text = "http://127.0.0.1/" + new string('q', 23);
+        t = QRcodeDraw.CreateQRImage(text, 300, 200, Fill(20, 20, new Color(1, 0, 0)));
+        Assert.Equal(text, Decode(t));
     }
 
     [Fact]

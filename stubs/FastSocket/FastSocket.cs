@@ -30,18 +30,18 @@ namespace Sodao.FastSocket.Client
         // Connects to "host:port" on its own thread: OnConnect, OnReceive per line, then OnClose once.
         public void ClientConnection(string address)
         {
-            int colon = address.LastIndexOf(':');
             TcpClient client = tcp = new TcpClient();
-            Thread thread = reader = new Thread(() => Run(client, address.Substring(0, colon), int.Parse(address.Substring(colon + 1))));
+            Thread thread = reader = new Thread(() => Run(client, address));
             thread.IsBackground = true;
             thread.Start();
         }
 
-        private void Run(TcpClient client, string host, int port)
+        private void Run(TcpClient client, string address)
         {
             try
             {
-                client.Connect(host, port);
+                int colon = address.LastIndexOf(':');
+                client.Connect(address.Substring(0, colon), int.Parse(address.Substring(colon + 1)));
                 stream = client.GetStream();
                 OnConnect();
                 byte[] buffer = new byte[8192];
@@ -63,7 +63,7 @@ namespace Sodao.FastSocket.Client
             }
             catch (Exception)
             {
-                // a refused connect, a reset or Stop() all end the connection
+                // an address that can't be parsed, a refused connect, a reset or Stop() all end the connection
             }
             lock (sendLock)
             {
