@@ -42,7 +42,7 @@ public class BigVerssionUpdate
             else if (Application.platform == RuntimePlatform.OSXEditor)
             {
 
-                return "file://" + Application.dataPath + "/StreamingAssets/";
+                return Application.dataPath + "/StreamingAssets/";
 
             }
             else if (Application.platform == RuntimePlatform.WindowsEditor)
@@ -93,6 +93,7 @@ public class BigVerssionUpdate
     }
     void OnDestroy()
     {
+        BDFramework.BDLauncher.OnUpdate -= this.Update;
         httpdownloadapp = null;
         if (httpdownloadapp != null)
         {
@@ -115,7 +116,7 @@ public class BigVerssionUpdate
             slider.value = httpdownloadapp.progress;
             if (!httpThreadFinish)
             {
-                text.text = (int)(httpdownloadapp.progress * 100) % 100 + "%";
+                text.text = (int)(httpdownloadapp.progress * 100) + "%";
 
             }
             else
@@ -262,7 +263,7 @@ public class BigVerssionUpdate
         else if (Application.platform == RuntimePlatform.OSXEditor)
         {
 
-            return "file://" + Application.dataPath + "/StreamingAssets/";
+            return Application.dataPath + "/StreamingAssets/";
 
         }
         else if (Application.platform == RuntimePlatform.WindowsEditor)
@@ -279,10 +280,10 @@ public class BigVerssionUpdate
     public void DownloadApp()
     {
         Debug.Log("开始下载");
-        if (Directory.Exists(localPath + savefilename))
+        if (File.Exists(localPath + "/" + savefilename))
         {
 
-            Directory.Delete(localPath + savefilename, true);
+            File.Delete(localPath + "/" + savefilename);
         }
         if (!Directory.Exists(localPath))
         {

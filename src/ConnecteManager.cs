@@ -197,10 +197,15 @@ public class ConnecteManager : MonoBehaviour
     {
         lock ("CheckResServerNetWorkReady")
         {
-            StopCoroutine(PingConnect());
-            StartCoroutine(PingConnect());
+            if (pingConnect != null)
+            {
+                StopCoroutine(pingConnect);
+            }
+            pingConnect = PingConnect();
+            StartCoroutine(pingConnect);
         }
     }
+    IEnumerator pingConnect;
 
     private int doneTime = 0;
     bool IsCancel = false;
@@ -221,6 +226,7 @@ public class ConnecteManager : MonoBehaviour
                 {
                     PingTime = 460;
                     doneTime = 0;
+                    ping.DestroyPing();
                     Dispose(false);
                     StopCoroutine(PingConnect());
                     yield break;
@@ -411,9 +417,9 @@ public class ConnecteManager : MonoBehaviour
                 {
                     CheckResServerNetWorkReady();
                 }
-                else
+                else if (pingConnect != null)
                 {
-                    StopCoroutine(PingConnect());
+                    StopCoroutine(pingConnect);
                 }
 
                 if (ConnectCallBack != null && connected == true)
@@ -470,7 +476,7 @@ public class ConnecteManager : MonoBehaviour
     }
     public void OnOperationRequest(int MainCode, int ChildCode, Dictionary<int, object> parameters = null)
     {
-        watch.Start();
+        watch.Restart();
         OperationRequest operationRequest = new OperationRequest();
         operationRequest.MainCode = MainCode;
         operationRequest.ChildCode = ChildCode;
@@ -497,7 +503,7 @@ public class ConnecteManager : MonoBehaviour
         }
         else
         {
-            ConnectCallBack = s =>
+            ConnectCallBack += s =>
             {
                 ConnectCallBack = null;
                 socketHelp.Send(serializeObject);

@@ -70,6 +70,11 @@ public class DBLoader : MonoSingleton<DBLoader>
             //有网络
             StartDBLoader();
         }
+        else
+        {
+            //无网络时用本地数据
+            dbaction.Invoke();
+        }
     }
 
     public void LoadLocalConfig(string url, Action<ManifestConfig> action)
@@ -105,7 +110,7 @@ public class DBLoader : MonoSingleton<DBLoader>
         yield return www;
         if (www.isDone)
         {
-            if (!string.IsNullOrEmpty(www.text))
+            if (www.error == null && !string.IsNullOrEmpty(www.text))
             {
                 action.Invoke(new ManifestConfig(www.text));
             }
@@ -131,23 +136,26 @@ public class DBLoader : MonoSingleton<DBLoader>
             Directory.CreateDirectory(spath);
         }
 
-        if (File.Exists(path_db))
-        {
-            File.Delete(path_db);
-        }
-
         string dburl = string.IsNullOrEmpty(BDLauncher.LoadDllExtraPath) ? string.Format("{0}{1}WanNianLiData.wnl", url, dbpath) : string.Format("{0}{1}{2}/WanNianLiData.wnl", url, dbpath, BDLauncher.LoadDllExtraPath);
         WWW www = new WWW(dburl);
         yield return www;
         if (www.isDone)
         {
-            byte[] bytes = www.bytes;
-            FileStream fsa = File.Create(path_db);
-            fsa.Write(bytes, 0, bytes.Length);
-            fsa.Flush();
-            fsa.Close();
-            fsa.Dispose();
-            File.WriteAllText(string.Format("{0}/{1}/dbConfigwnl.json", Application.persistentDataPath, dbpath), p);
+            //下载失败时保留旧的数据和配置
+            if (www.error == null)
+            {
+                if (File.Exists(path_db))
+                {
+                    File.Delete(path_db);
+                }
+                byte[] bytes = www.bytes;
+                FileStream fsa = File.Create(path_db);
+                fsa.Write(bytes, 0, bytes.Length);
+                fsa.Flush();
+                fsa.Close();
+                fsa.Dispose();
+                File.WriteAllText(string.Format("{0}/{1}/dbConfigwnl.json", Application.persistentDataPath, dbpath), p);
+            }
             if (action != null)
             {
                 action.Invoke();
@@ -171,8 +179,8 @@ public class DBLoader : MonoSingleton<DBLoader>
     {
         StartCoroutine(DownConfig(string.Format("{0}{1}", url, dbpath),(p)=> 
         {
-            //服务器数据
-            ManifestItem item=p.GetManifestItem("WanNianLiData.wnl");
+            //服务器数据, 取不到时沿用本地的
+            ManifestItem item = p == null ? olditem : p.GetManifestItem("WanNianLiData.wnl");
             if (olditem.UIID == item.UIID)
             {
                 //数据一致

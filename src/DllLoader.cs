@@ -106,7 +106,7 @@ public class DllLoader : MonoSingleton<DllLoader>
         yield return www;
         if (www.isDone)
         {
-            if (!string.IsNullOrEmpty(www.text))
+            if (www.error == null && !string.IsNullOrEmpty(www.text))
             {
                 action.Invoke(new ManifestConfig(www.text));
             }
@@ -130,11 +130,6 @@ public class DllLoader : MonoSingleton<DllLoader>
             Directory.CreateDirectory(spath);
         }
 
-        if (File.Exists(path_dll))
-        {
-            File.Delete(path_dll);
-        }
-
         WWW www = new WWW(BDLauncher.LoadDllExtraPath == string.Empty ? url + "hotfix/hotfix.dll" : url + dllpath + BDLauncher.LoadDllExtraPath+ "/" + "hotfix" + BDLauncher.LoadDllExtraPath + ".dll");
         if (www.isDone == false)
         {
@@ -143,14 +138,22 @@ public class DllLoader : MonoSingleton<DllLoader>
 
         if (www.isDone)
         {
-            byte[] bytes = www.bytes;
-            FileStream fsa = File.Create(path_dll);
-            fsa.Write(bytes, 0, bytes.Length);
-            fsa.Flush();
-            fsa.Close();
-            fsa.Dispose();
-            Debug.Log("dll下载完成");
-            File.WriteAllText(Application.persistentDataPath + "/hotfix/" + "/" + "dllConfig" + BDLauncher.LoadDllExtraPath + ".json", p);
+            //下载失败时保留旧的dll和配置
+            if (www.error == null)
+            {
+                if (File.Exists(path_dll))
+                {
+                    File.Delete(path_dll);
+                }
+                byte[] bytes = www.bytes;
+                FileStream fsa = File.Create(path_dll);
+                fsa.Write(bytes, 0, bytes.Length);
+                fsa.Flush();
+                fsa.Close();
+                fsa.Dispose();
+                Debug.Log("dll下载完成");
+                File.WriteAllText(Application.persistentDataPath + "/hotfix/" + "/" + "dllConfig" + BDLauncher.LoadDllExtraPath + ".json", p);
+            }
             if (action != null)
             {
                 action.Invoke();
@@ -172,8 +175,8 @@ public class DllLoader : MonoSingleton<DllLoader>
     {
         StartCoroutine(DownConfig(url + dllpath, (p) => 
         {
-            //服务器数据
-            ManifestItem item = p.GetManifestItem("hotfix" + BDLauncher.LoadDllExtraPath + ".dll");
+            //服务器数据, 取不到时沿用本地的
+            ManifestItem item = p == null ? olditem : p.GetManifestItem("hotfix" + BDLauncher.LoadDllExtraPath + ".dll");
             if (olditem.UIID == item.UIID)
             {
                 //数据一致

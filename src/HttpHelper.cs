@@ -23,7 +23,7 @@ public class HttpHelper : MonoSingleton<HttpHelper>
         }
         StartCoroutine(DoGetSpirt(sUrl, action));
     }
-    IEnumerator DoGetSpirt(string sUrl, Action<Sprite> action)
+    IEnumerator DoGetSpirt(string sUrl, Action<Sprite> action, int retry = 3)
     {
         var www = new WWW(sUrl);
         while (!www.isDone)
@@ -33,11 +33,16 @@ public class HttpHelper : MonoSingleton<HttpHelper>
         if (www.error != null)
         {
             Debug.Log("www.error:" + www.error);
-            GetSprite(sUrl, action);
+            if (retry > 0)
+            {
+                yield return new WaitForSeconds(1);
+                StartCoroutine(DoGetSpirt(sUrl, action, retry - 1));
+            }
         }
-        if (www.error == null && www.texture != null)
+        Texture2D texture;
+        if (www.error == null && (texture = www.texture) != null)
         {
-            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             action(sprite);
         }
 
@@ -62,9 +67,9 @@ public class HttpHelper : MonoSingleton<HttpHelper>
         {
             Debug.Log("www.error:" + www.error);
         }
-        if (www.error == null && www.texture != null)
+        Texture2D sprite;
+        if (www.error == null && (sprite = www.texture) != null)
         {
-            Texture2D sprite = www.texture;
             action(sprite);
         }
 
@@ -88,7 +93,7 @@ public class HttpHelper : MonoSingleton<HttpHelper>
         {
             Debug.Log("www.error:" + www.error);
         }
-        if (www.error == null && www.texture != null)
+        if (www.error == null && www.bytes != null)
         {
             byte[] sprite = www.bytes;
             action(sprite);
@@ -274,7 +279,7 @@ public class HttpHelper : MonoSingleton<HttpHelper>
 
         foreach (var item in _dic)
         {
-            form.AddField((string)item.Key, (string)item.Value);
+            form.AddField((string)item.Key, Convert.ToString(item.Value));
         }
         WWW www = new WWW(URL, form);
         yield return www;

@@ -1,6 +1,8 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Stubs.Servers;
 using UnityEngine;
@@ -46,7 +48,22 @@ public class ConnecteManagerTests : GameTest
         Assert.True(RunUntil(() => msgs.Count == 2));
         Assert.Equal(5, ((OperationResponse)msgs[1]).MainCode);
         Assert.Equal(2, s.Game.Accepted);
+        Assert.Equal(1, PingLoops());
+
+        string live = ConnecteManager.socketHelp.PublicIpAddress;
+        Assert.True(cm.Dispose());
+        ConnecteManager.socketHelp.PublicIpAddress = "127.0.0.1:1";
+        cm.OnOperationRequest(7, 8);
+        cm.OnOperationRequest(9, 10);
+        Thread.Sleep(200);
+        cm.StartConnect(live);
+        Assert.True(RunUntil(() => msgs.Count == 4));
+        Assert.Equal(new[] { 7, 9 }, msgs.Skip(2).Select(m => ((OperationResponse)m).MainCode));
+        Assert.Equal(1, PingLoops());
     }
+
+    static int PingLoops() => ((IList)typeof(EngineHost).GetField("routines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Cast<object>()
+        .Count(c => typeof(Coroutine).GetField("root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c).GetType().Name.Contains("PingConnect"));
 
     [Fact]
     public void RepliesGoToMsgCallBackOneAFrameAndPingIsWatched()

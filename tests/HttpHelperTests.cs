@@ -107,5 +107,10 @@ public class HttpHelperTests : GameTest
         Assert.Equal(new object[] { null, null, "error", "error" }, r);
         File.WriteAllBytes(Path.Combine(Folder, "cdn", "b.png"), Png);
         Assert.True(RunUntil(() => r[0] is Sprite));
+        Func<int> tries = () => s.Cdn.Requested.Count(p => p == "/c.png");
+        http.GetSprite(s.Cdn.BaseUrl + "c.png", null);
+        Assert.True(RunUntil(() => tries() >= 4));
+        RunUntil(() => false, 1);
+        Assert.Equal(4, tries());
     }
 }

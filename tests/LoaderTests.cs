@@ -122,6 +122,27 @@ public class LoaderTests : GameTest
         Assert.Equal(Manifest("hotfixx.dll", "2"), Saved("hotfix/dllConfigx.json"));
     }
 
+    [Fact]
+    public void FailedDownloadsKeepTheLocalDataAndCarryOn()
+    {
+        Write(Application.persistentDataPath, "hotfix/dllConfig.json", Manifest("hotfix.dll", "1"), "hotfix/hotfix.dll", "dll1",
+            "hotfix/dbConfigwnl.json", Manifest("WanNianLiData.wnl", "1"), "hotfix/WanNianLiData.wnl", "db1");
+        Cdn();
+        DllLoader.instance.LoadDll(() => DBLoader.instance.LoadDB(() => done++));
+        Assert.True(RunUntil(() => done == 1));
+
+        Cdn("hotfix/dllConfig.json", Manifest("hotfix.dll", "2"), "hotfix/dbConfigwnl.json", Manifest("WanNianLiData.wnl", "2"));
+        DllLoader.instance.LoadDll(() => DBLoader.instance.LoadDB(() => done++));
+        Assert.True(RunUntil(() => done == 2));
+        Assert.Equal(("dll1", "db1"), (Saved("hotfix/hotfix.dll"), Saved("hotfix/WanNianLiData.wnl")));
+        Assert.Equal(Manifest("hotfix.dll", "1"), Saved("hotfix/dllConfig.json"));
+        Assert.Equal(Manifest("WanNianLiData.wnl", "1"), Saved("hotfix/dbConfigwnl.json"));
+
+        Application.internetReachability = NetworkReachability.NotReachable;
+        DBLoader.instance.LoadDB(() => done++);
+        Assert.Equal(3, done);
+    }
+
     private void Download(string url, Queue<string> names, string path = "assets/")
     {
         new GameObject("host").AddComponent<MonoBehaviour>().StartCoroutine(
