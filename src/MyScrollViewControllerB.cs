@@ -138,12 +138,11 @@ public class MyScrollViewControllerB : MonoBehaviour
                 }
             }
 
-            for (int i = min; i < max; i++)
+            for (int i = min; i <= max; i++)
             {
-                // A row outside 1.._itemAllRowCount ends the whole method, before lastIndex is
-                // updated.
+                // A row outside 1.._itemAllRowCount is skipped.
                 if (i <= 0 || i > _itemAllRowCount)
-                    return;
+                    continue;
 
                 if (!_dictToShowingItem.ContainsKey(i))
                 {
@@ -200,10 +199,10 @@ public class MyScrollViewControllerB : MonoBehaviour
             }
             // Fills from the bottom of the window upward, reusing pooled items from the front of
             // the list.
-            for (int i = max; i > min; i--)
+            for (int i = max; i >= min; i--)
             {
                 if (i <= 0 || i > _itemAllRowCount)
-                    return;
+                    continue;
 
                 if (!_dictToShowingItem.ContainsKey(i))
                 {

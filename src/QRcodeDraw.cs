@@ -150,7 +150,7 @@ public class QRcodeDraw
         // Drawing happens on the clone from Instantiate, so tex_base itself keeps its pixels.
         Texture2D tex = UnityEngine.Object.Instantiate(tex_base) as Texture2D;
 
-        Vector2 startPos = new Vector2((tex_base.width - tex_code.width) / tex_base.width, (tex_base.height - tex_code.height) / tex_base.height);
+        Vector2 startPos = new Vector2((float)(tex_base.width - tex_code.width) / tex_base.width, (float)(tex_base.height - tex_code.height) / tex_base.height);
 
         for (int x = 0; x < tex_code.width; x++)
         {

@@ -21,10 +21,11 @@ public class ShakePhone : MonoBehaviour
     private void OnGUI()
     {
         // A rise in y acceleration above strength between frames counts as a shake. OnGUI may run
-        // several times per frame, so ShakeAction can fire repeatedly.
+        // several times per frame, so the rise is used up by the first.
         if (d_y > strength)
         {
             i++;
+            d_y = 0;
             ShakeAction();
         }
     }

@@ -96,7 +96,11 @@ public  class SoundManger : MonoSingleton<SoundManger>
     {
 
         audioSource_bg.clip = BResources.Load<AudioClip>(FolderName, FileName);
-        audioSource_bg.Play();
+        // Muted or switched off, the clip waits for RefuseAllSound.
+        if (!AllSoundCanNotPlay && bg_on)
+        {
+            audioSource_bg.Play();
+        }
         SetbgVolume(float.Parse(PlayerPrefs.GetString("yinliangyinliang", "1")));
     }
     /// <summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.IO;
 using UnityEngine;
  
 public class ThirdParty : MonoSingleton<ThirdParty>
@@ -84,9 +86,9 @@ public class ThirdParty : MonoSingleton<ThirdParty>
     public void UmengShareImage()
     {
         string path = string.Empty;
-        // CaptureScreenshot writes the file at the end of the frame, so the share below can open
-        // before the new image exists. On mobile, a bare file name is saved under
-        // persistentDataPath, which is why that path is used.
+        // CaptureScreenshot writes the file at the end of the frame, so the share below waits until
+        // the new image exists. On mobile, a bare file name is saved under persistentDataPath,
+        // which is why that path is used.
         UnityEngine.ScreenCapture.CaptureScreenshot("screencapture.png");
 
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
@@ -106,9 +108,16 @@ public class ThirdParty : MonoSingleton<ThirdParty>
         }
 
         path = path + "/screencapture.png";
+        File.Delete(path);
         Platform[] platforms = new Platform[] { Platform.WEIXIN, Platform.WEIXIN_CIRCLE };//2个数据位置固定，首位是分享到微信，第二位是分享到朋友圈
 
+        StartCoroutine(Share());
+        IEnumerator Share()
+        {
+            while (!File.Exists(path))
+                yield return null;
             Social.OpenShareWithImagePath(platforms, string.Empty, path, string.Empty, string.Empty, null);
+        }
     }
     public void UmengShareImage(Platform[] platforms)
     {
@@ -130,9 +139,15 @@ public class ThirdParty : MonoSingleton<ThirdParty>
         }
 
         path = path + "/screencapture.png";
+        File.Delete(path);
 
-
-        Social.OpenShareWithImagePath(platforms, string.Empty, path, string.Empty, string.Empty, null);
+        StartCoroutine(Share());
+        IEnumerator Share()
+        {
+            while (!File.Exists(path))
+                yield return null;
+            Social.OpenShareWithImagePath(platforms, string.Empty, path, string.Empty, string.Empty, null);
+        }
 
     }
     /// <summary>

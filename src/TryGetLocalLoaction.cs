@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Starts location lookup from Awake when the permission setting asks for it. Results go into
@@ -83,9 +84,10 @@ public class TryGetLocalLoaction : MonoBehaviour
             yield return new WaitForSeconds(1);
             maxWait--;
         }
-        if (maxWait < 1)
+        if (locationServer.status != LocationServiceStatus.Running)
         {
             Debug.LogError("服务初始化超时");
+            locationServer.Stop();
             CanNotGetLoction = true;
             enabled = false;
             yield break;
@@ -93,6 +95,7 @@ public class TryGetLocalLoaction : MonoBehaviour
 
         //获取数据
         locationInfo = locationServer.lastData;
+        locationServer.Stop();
 
         //海拔
         altitude = locationInfo.altitude;
@@ -118,7 +121,7 @@ public class TryGetLocalLoaction : MonoBehaviour
         m_latitude = latitude;
         m_longitude = longitude;
         // No callback is passed, so the resolved address only reaches the static Loaction field.
-        StartCoroutine(GetLoactionData(m_latitude.ToString(), m_longitude.ToString(), null));
+        StartCoroutine(GetLoactionData(m_latitude.ToString(CultureInfo.InvariantCulture), m_longitude.ToString(CultureInfo.InvariantCulture), null));
         CanNotGetLoction = false;
         enabled = false;
     }
@@ -174,7 +177,7 @@ public class TryGetLocalLoaction : MonoBehaviour
         WWW ww = new WWW(sb2);
         yield return ww;
 
-        if (ww.isDone)
+        if (string.IsNullOrEmpty(ww.error))
         {
             //jsonData 转换实例
             LitJson.JsonData locationdata = LitJson.JsonMapper.ToObject(ww.text);
@@ -186,7 +189,7 @@ public class TryGetLocalLoaction : MonoBehaviour
 
                 // geocoder wants "lat,lng", so the converted y goes first. For example, x=116.40
                 // and y=39.91 gives location=39.91,116.40.
-                string sb = MapServiceUrl + "geocoder/v2/?output=json&ak=YOUR_BAIDU_AK&location=" + locationdata["result"][0]["y"].ToString() + "," + locationdata["result"][0]["x"].ToString();
+                string sb = MapServiceUrl + "geocoder/v2/?output=json&ak=YOUR_BAIDU_AK&location=" + locationdata["result"][0]["y"].ToJson() + "," + locationdata["result"][0]["x"].ToJson();
 
                 WWW www = new WWW(sb);
 
@@ -194,9 +197,9 @@ public class TryGetLocalLoaction : MonoBehaviour
 
 
                 //jsonData 转换实例
-                LitJson.JsonData jsondata = LitJson.JsonMapper.ToObject(www.text);
+                LitJson.JsonData jsondata = string.IsNullOrEmpty(www.error) ? LitJson.JsonMapper.ToObject(www.text) : null;
 
-                if (www.isDone)
+                if (jsondata != null)
                 {
                     if (jsondata["status"].ToString().Equals("0"))
                     {

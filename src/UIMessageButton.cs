@@ -45,12 +45,13 @@ public class UIMessageButton : Button
         {
             // The base click runs first and invokes onClick before these callbacks.
             base.OnPointerClick(eventData);
-            // Iterates a copy of the keys, so callbacks may add entries without breaking
-            // enumeration.
+            // Iterates a copy of the keys, so callbacks may add or remove entries without breaking
+            // enumeration. One removed by an earlier callback is skipped.
             List<OnMessageClick> List_evt = new List<OnMessageClick>(OnClickEvts.Keys);
             for (int i = 0; i < List_evt.Count; i++)
             {
-                List_evt[i](OnClickEvts[List_evt[i]]);
+                if (OnClickEvts.ContainsKey(List_evt[i]))
+                    List_evt[i](OnClickEvts[List_evt[i]]);
             }
 
             for (int i = 0; i < actionslist.Count; i++)

@@ -39,6 +39,7 @@ public class UIScrollToggle : MonoBehaviour
     public void AddToggle(string _Name,bool isOn = false)
     {
         GameObject tmpGo = GameObject.Instantiate(toggle_prefab.gameObject);
+        tmpGo.name = _Name;
         // Parented under the grid so its layout positions the new toggle.
         tmpGo.transform.SetParent(grid.transform);
         UIMessageToggle tmpToggle = tmpGo.GetComponent<UIMessageToggle>();

@@ -59,9 +59,9 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
         }
 
         //昵称  uid
-        string ttFormat = "{{\"nickname\":\"{0}\",\"uid\":\"{1}\"}}";
+        string ttFormat = "{{\"nickname\":{0},\"uid\":\"{1}\"}}";
         Debug.Log(ttFormat);
-        string tt = string.Format(ttFormat, mynickname, Uid);
+        string tt = string.Format(ttFormat, Newtonsoft.Json.JsonConvert.ToString(mynickname), Uid);
 
         Debug.Log(tt);
         Debug.Log(tt.Length);

@@ -117,6 +117,10 @@ public class PhoneTests : GameTest
         Locate("1", false);
         Frames(20);
         Assert.Equal(("", true), (TryGetLocalLoaction.Loaction, TryGetLocalLoaction.CanNotGetLoction));
+        Locate("1", true);
+        Input.location.status = LocationServiceStatus.Failed;
+        Frames(20);
+        Assert.True(TryGetLocalLoaction.CanNotGetLoction);
     }
 
     [Fact]
@@ -131,15 +135,14 @@ public class PhoneTests : GameTest
         Assert.Equal((29, "50|100|1", 1), (t.SDKVersion, t.GetBatteryInfo(), t.CheckDingDing()));
 
         string shot = Application.persistentDataPath + "/screencapture.png";
-        t.UmengShareImage();
+        Assert.Contains("url= ok", Console(() => { t.UmengShareImage(); Frames(2); }));
         Assert.Equal(new Social.Share(null, "", shot, "", ""), Social.LastShare with { platforms = null });
         Assert.Equal(new[] { Platform.WEIXIN, Platform.WEIXIN_CIRCLE }, Social.LastShare.platforms);
-        Frames(1);
-        Assert.True(File.Exists(shot));
+        File.Delete(shot);
         Application.platform = RuntimePlatform.WindowsEditor;
-        Application.dataPath = "/p/Assets";
-        t.UmengShareImage(new[] { Platform.WEIXIN_CIRCLE });
-        Assert.Equal("/p/screencapture.png", Social.LastShare.imagePath);
+        Application.dataPath = Application.persistentDataPath + "/Assets";
+        Assert.Contains("url= ok", Console(() => { t.UmengShareImage(new[] { Platform.WEIXIN_CIRCLE }); Frames(2); }));
+        Assert.Equal(shot, Social.LastShare.imagePath);
 
         int code = 0;
         t.UmengShareText(new UmengData { part = new[] { Platform.WEIXIN_CIRCLE, Platform.WEIXIN }, text = "hi", title = "T", targeturl = "u", callback = (p, c, e) => code = c });

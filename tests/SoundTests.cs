@@ -59,6 +59,7 @@ public class SoundTests : GameTest
         SoundManger m = SoundManger.instance;
         m.PlaySound_BG("Music", "bg");
         m.StopAllAudio();
+        m.PlaySound_BG("Music", "bg");
         m.PlaySound_yinxiao("Fx", "hit");
         m.PlayChatVoice("Fx", "hit");
         Assert.False(s[0].isPlaying || s[2].isPlaying);
@@ -72,6 +73,7 @@ public class SoundTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("localSoundSwitch_audioSource_bg"));
         m.StopAllAudio();
         m.RefuseAllSound();
+        m.PlaySound_BG("Music", "bg");
         Assert.False(s[0].isPlaying);
     }
 }

@@ -52,11 +52,11 @@ public class UiTests : GameTest
         Texture2D bg = Fill(100, 100, Color.white), code = Fill(20, 20, Color.green);
         code.SetPixel(0, 0, Color.black);
         Texture2D mix = QRcodeDraw.MixImagAndQRCode(bg, code, 10, 5);
-        Assert.Equal(Color.black, mix.GetPixel(70, 75));
-        Assert.Equal(Color.green, mix.GetPixel(89, 94));
-        Assert.Equal(Color.white, mix.GetPixel(90, 95));
-        Assert.Equal(Color.white, mix.GetPixel(69, 74));
-        Assert.Equal(Color.white, bg.GetPixel(80, 80));
+        Assert.Equal(Color.black, mix.GetPixel(50, 55));
+        Assert.Equal(Color.green, mix.GetPixel(69, 74));
+        Assert.Equal(Color.white, mix.GetPixel(70, 75));
+        Assert.Equal(Color.white, mix.GetPixel(49, 54));
+        Assert.Equal(Color.white, bg.GetPixel(60, 60));
         RenderTexture rt = new RenderTexture(1, 1, 0);
         RenderTexture.active = rt;
         Texture2D copy = QRcodeDraw.TextureToTexture2D(mix);
@@ -158,7 +158,8 @@ public class UiTests : GameTest
         b.interactable = false;
         b.OnPointerClick(E);
         b.interactable = true;
-        b.RemoveClickEvents();
+        b.AddClickEvent(o => b.RemoveClickEvents());
+        b.AddClickEvent(m, "m3");
         b.OnPointerClick(E);
         Assert.Equal(new object[] { "click", "m1", "a", "click", "a", "click" }, log);
 
@@ -268,7 +269,7 @@ public class UiTests : GameTest
         Frames(1);
         Assert.Equal(Enumerable.Range(0, 27).Select(i => i.ToString()), labels());
         Assert.Equal(new Vector2(0, -240), content.GetChild(4).GetComponent<RectTransform>().anchoredPosition);
-        foreach ((float y, int first) in new[] { (960f, 12), (1440f, 24), (960f, 18), (480f, 6), (0f, 0) })
+        foreach ((float y, int first) in new[] { (960f, 15), (1440f, 27), (960f, 15), (480f, 3), (0f, 0) })
         {
             content.anchoredPosition = new Vector2(0, y);
             Frames(1);

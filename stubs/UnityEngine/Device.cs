@@ -78,6 +78,7 @@ public class LocationService
     public LocationInfo lastData { get; set; }
 
     public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) => status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed;
+    public void Stop() => status = LocationServiceStatus.Stopped;
 }
 
 public static class PlayerPrefs

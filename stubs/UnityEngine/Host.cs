@@ -24,7 +24,7 @@ public static class EngineHost
     // Set by Application.Quit(): the host ends its loop.
     public static bool QuitRequested { get; internal set; }
 
-    // One frame: Start, Update, OnGUI, coroutines, then the end of the frame.
+    // One frame: Start, Update, OnGUI (twice: the layout and repaint events), coroutines, then the end of the frame.
     public static void Frame(float deltaTime)
     {
         Time.frameCount++;
@@ -39,7 +39,7 @@ public static class EngineHost
             if (Call(b, "Start") is IEnumerator routine)
                 StartRoutine((MonoBehaviour)b, routine);
         }
-        foreach (var message in new[] { "Update", "OnGUI" })
+        foreach (var message in new[] { "Update", "OnGUI", "OnGUI" })
             foreach (var b in Behaviours())
                 if (b.started && Live(b))
                     Call(b, message);
