@@ -111,13 +111,16 @@ public class ThirdParty : MonoSingleton<ThirdParty>
         File.Delete(path);
         Platform[] platforms = new Platform[] { Platform.WEIXIN, Platform.WEIXIN_CIRCLE };//2个数据位置固定，首位是分享到微信，第二位是分享到朋友圈
 
-        StartCoroutine(Share());
-        IEnumerator Share()
-        {
-            while (!File.Exists(path))
-                yield return null;
-            Social.OpenShareWithImagePath(platforms, string.Empty, path, string.Empty, string.Empty, null);
-        }
+        StartCoroutine(ShareWhenSaved(platforms, path));
+    }
+    /// <summary>
+    /// Opens the share once the screenshot file exists.
+    /// </summary>
+    IEnumerator ShareWhenSaved(Platform[] platforms, string path)
+    {
+        while (!File.Exists(path))
+            yield return null;
+        Social.OpenShareWithImagePath(platforms, string.Empty, path, string.Empty, string.Empty, null);
     }
     public void UmengShareImage(Platform[] platforms)
     {
@@ -141,13 +144,7 @@ public class ThirdParty : MonoSingleton<ThirdParty>
         path = path + "/screencapture.png";
         File.Delete(path);
 
-        StartCoroutine(Share());
-        IEnumerator Share()
-        {
-            while (!File.Exists(path))
-                yield return null;
-            Social.OpenShareWithImagePath(platforms, string.Empty, path, string.Empty, string.Empty, null);
-        }
+        StartCoroutine(ShareWhenSaved(platforms, path));
 
     }
     /// <summary>
