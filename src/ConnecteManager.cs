@@ -256,7 +256,7 @@ public class ConnecteManager : MonoBehaviour
                     nTime = 0;
                     ping.DestroyPing();
                     ping = null;
-                    yield return new WaitForSeconds(((float)new System.Random().Next(1, 7)));
+                    yield return new WaitForSeconds(new System.Random().Next(1, 7));
                 }
             }
         }

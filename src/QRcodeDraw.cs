@@ -148,7 +148,7 @@ public class QRcodeDraw
     public static Texture2D MixImagAndQRCode(Texture2D tex_base, Texture2D tex_code, int ww, int hh)
     {
         // Drawing happens on the clone from Instantiate, so tex_base itself keeps its pixels.
-        Texture2D tex = UnityEngine.Object.Instantiate(tex_base) as Texture2D;
+        Texture2D tex = UnityEngine.Object.Instantiate(tex_base);
 
         Vector2 startPos = new Vector2((float)(tex_base.width - tex_code.width) / tex_base.width, (float)(tex_base.height - tex_code.height) / tex_base.height);
 

@@ -37,11 +37,11 @@ public  class SoundManger : MonoSingleton<SoundManger>
 
         if (PlayerPrefs.HasKey("localSoundSwitch_audioSource_bg"))
         {
-            bg_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_bg") == 1 ? true : false;
-            shengying_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_shengyin") == 1 ? true : false;
-            yinxiao_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_yinxiao") == 1 ? true : false;
-            yinxiao1_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_yinxiao1") == 1 ? true : false;
-            yinxiao2_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_yinxiao2") == 1 ? true : false;
+            bg_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_bg") == 1;
+            shengying_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_shengyin") == 1;
+            yinxiao_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_yinxiao") == 1;
+            yinxiao1_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_yinxiao1") == 1;
+            yinxiao2_on = PlayerPrefs.GetInt("localSoundSwitch_audioSource_yinxiao2") == 1;
 
         }
         else

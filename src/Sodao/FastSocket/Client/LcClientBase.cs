@@ -5,7 +5,7 @@ using Sodao.FastSocket.SocketBase;
 
 namespace Sodao.FastSocket.Client
 {
-	public abstract class LcClientBase : SocketClient<Sodao.FastSocket.Client.Messaging.CommandLineMessage>
+	public abstract class LcClientBase : SocketClient<CommandLineMessage>
 	{
 		public override void OnReceive(ClientPeer clientPeer, CommandLineMessage message)
 		{
@@ -19,7 +19,7 @@ namespace Sodao.FastSocket.Client
 		/// Every client reads with CommandLineProtocol.
 		/// </summary>
 		public LcClientBase()
-			: base((Sodao.FastSocket.Client.Protocol.IProtocol<Sodao.FastSocket.Client.Messaging.CommandLineMessage>)new CommandLineProtocol())
+			: base(new CommandLineProtocol())
 		{
 		}
 	}
