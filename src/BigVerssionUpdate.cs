@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public class BigVerssionUpdate
 {
-    public static string savefilename = "" + "TTT.apk" + "";
+    public static string savefilename = "TTT.apk";
     private bool isDone;
 
     HttpDownLoad httpdownloadapp;

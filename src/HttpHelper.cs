@@ -95,8 +95,7 @@ public class HttpHelper : MonoSingleton<HttpHelper>
         }
         if (www.error == null && www.bytes != null)
         {
-            byte[] sprite = www.bytes;
-            action(sprite);
+            action(www.bytes);
         }
     }
     #region 网络数据分发处理

@@ -41,10 +41,6 @@ public class DataListenerServer
     /// </summary>
     public static void DelService(string name)
     {
-        DataListenerService datalistenerservice = null;
-        serviceMap.TryGetValue(name, out datalistenerservice);
-        datalistenerservice = null;
-
         serviceMap.Remove(name);
     }
 

@@ -130,8 +130,7 @@ public class PokerCard : Button, IComparable
         // 1. Both CardUids must be non-empty Dictionary<string, int> or this throws.
         PokerCard card = (PokerCard)obj;
 
-        KeyValuePair<string, int> first = ((Dictionary<string, int>)card.CardUid).First();
-        int value = first.Value;
+        int value = ((Dictionary<string, int>)card.CardUid).First().Value;
 
         return value.CompareTo(((Dictionary<string, int>)CardUid).First().Value);
     }

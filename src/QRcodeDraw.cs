@@ -19,11 +19,10 @@ public class QRcodeDraw
     {
         // ShowCode creates a texture of width by height, so Write must return exactly width*height
         // colors for SetPixels32 to fill it.
-        EncodingOptions options = null;
         //编码器
         BarcodeWriter writer = new BarcodeWriter();
         // Margin 0 means no white border is added, so the code reaches the texture edges.
-        options = new EncodingOptions()
+        EncodingOptions options = new EncodingOptions()
         {
             Width = width,
             Height = height,
@@ -159,7 +158,6 @@ public class QRcodeDraw
                 float _x = startPos.x * tex_base.width - tex_code.width + x;
                 float _y = startPos.y * tex_base.height - tex_code.height + y;
 
-                Color newPixelColor = tex.GetPixel((int)_x, (int)_y);
                 Color thatPixelColor = tex_code.GetPixel(x, y);
                 // ww and hh shift every pasted pixel left and down by that many pixels.
                 tex.SetPixel((int)_x - ww, (int)_y - hh, thatPixelColor);

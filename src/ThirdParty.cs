@@ -56,8 +56,7 @@ public class ThirdParty : MonoSingleton<ThirdParty>
         AndroidJavaObject jc = new AndroidJavaObject("com.example.renrerel.Batteryctivity");
         AndroidJavaClass jc1 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo1 = jc1.GetStatic<AndroidJavaObject>("currentActivity");
-        string  s =  jc.CallStatic<string>("MonitorBatteryState", jo1);
-        return s;
+        return jc.CallStatic<string>("MonitorBatteryState", jo1);
     }
     /// <summary>
     /// data is expected as "level|scale|charging". For example, "50|100|1" gives a progress of 0.5.

@@ -68,7 +68,7 @@ public class UIMessageButton : Button
         {
             return;
         }
-        actionslist.Add(checkItem); ;
+        actionslist.Add(checkItem);
     }
 
 

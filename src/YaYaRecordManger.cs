@@ -123,18 +123,12 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
         //停止录音
         YunvaIM.YunVaImSDK.instance.RecordStopRequest(data1 =>
         {
-            string strfilepath = data1.strfilepath;
-            string testString = "停止录音返回:" + strfilepath;
-
-            Debug.Log("停止录音返回:" + strfilepath);
+            Debug.Log("停止录音返回:" + data1.strfilepath);
         }, data2 =>
         {
-            string fileUrl = data2.fileurl;
-            string testString = "上传返回:" + data2.fileurl;
             Debug.Log("上传返回:" + data2.fileurl);
         }, data3 =>
         {
-            string testString = "识别返回:" + data3.text;
             Debug.Log("识别返回:" + data3.text);
         });
     }
@@ -144,24 +138,18 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
     /// </summary>
     public void FinishRecord()
     {
-        uint recordLength = 0;
         Debug.Log("结束录制，并上传至服务器");
         //停止录音
         YunvaIM.YunVaImSDK.instance.RecordStopRequest(data1 =>
         {
-            string strfilepath = data1.strfilepath;
             Debug.Log("此条录音时长为" + data1.time);
-            recordLength = data1.time;
             // The static RecordTime keeps the last reported duration, shared by all instances.
             RecordTime = data1.time;
 
-            string testString = "停止录音返回:" + strfilepath;
-            Debug.Log("停止录音返回:" + strfilepath);
+            Debug.Log("停止录音返回:" + data1.strfilepath);
 
         }, data2 =>
         {
-            string fileUrl = data2.fileurl;
-            string testString = "上传返回:" + data2.fileurl;
             Debug.Log("上传返回:" + data2.fileurl);
 
             //上传至服务器
@@ -176,7 +164,6 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
             }
         }, data3 =>
         {
-            string testString = "识别返回:" + data3.text;
             Debug.Log("识别返回:" + data3.text);
         });
     }

@@ -143,11 +143,7 @@ namespace BDFramework
         string HandleString(string url)
         {
             int fileNameIndex = url.LastIndexOf('/');
-            string fileName = url.Substring(fileNameIndex);
-
-            string platformUrl =  url.Substring(0,fileNameIndex);
-
-            return platformUrl;
+            return url.Substring(0, fileNameIndex);
         }
 
      
