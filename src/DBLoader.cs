@@ -18,7 +18,7 @@ public class DBLoader : MonoSingleton<DBLoader>
     ManifestItem olditem;
 
     string url = string.Empty;
-    DataListenerService dd = DataListenerServer.Create("BDFrameLife");
+    DataListenerService dataService = DataListenerServer.Create("BDFrameLife");
 
     public override void Init()
     {
@@ -101,8 +101,8 @@ public class DBLoader : MonoSingleton<DBLoader>
     #region 下载配置文件
     public IEnumerator DownConfig(string url, Action<ManifestConfig> action)
     {
-        dd.SetData("SingleLoadAssetBundleProcess", 0f, true);
-        dd.SetData("LoadAssetBundleProcess", "开始验证数据...0/1", true);
+        dataService.SetData("SingleLoadAssetBundleProcess", 0f, true);
+        dataService.SetData("LoadAssetBundleProcess", "开始验证数据...0/1", true);
         //下载配置
         string url2 = string.IsNullOrEmpty(BDLauncher.LoadDllExtraPath) ? string.Format("{0}dbConfigwnl.json", url) : string.Format("{0}{1}/dbConfigwnl.json", url, BDLauncher.LoadDllExtraPath);
         BDebug.Log(string.Format("DownConfigpath:{0}", url2));
@@ -122,10 +122,10 @@ public class DBLoader : MonoSingleton<DBLoader>
     }
     #endregion
     #region 下载DB
-    IEnumerator DownDB(string path_db,string p,Action action)
+    IEnumerator DownDB(string path_db,string configJson,Action action)
     {
-        dd.SetData("SingleLoadAssetBundleProcess", 0.5f, true);
-        dd.SetData("LoadAssetBundleProcess", "正在加载日历最新数据...0/1", true);
+        dataService.SetData("SingleLoadAssetBundleProcess", 0.5f, true);
+        dataService.SetData("LoadAssetBundleProcess", "正在加载日历最新数据...0/1", true);
 
         path_db = string.IsNullOrEmpty(BDLauncher.LoadDllExtraPath) ? string.Format("{0}WanNianLiData.wnl", path_db) : string.Format("{0}{1}/WanNianLiData.wnl", path_db, BDLauncher.LoadDllExtraPath);
 
@@ -154,14 +154,14 @@ public class DBLoader : MonoSingleton<DBLoader>
                 fsa.Flush();
                 fsa.Close();
                 fsa.Dispose();
-                File.WriteAllText(string.Format("{0}/{1}/dbConfigwnl.json", Application.persistentDataPath, dbpath), p);
+                File.WriteAllText(string.Format("{0}/{1}/dbConfigwnl.json", Application.persistentDataPath, dbpath), configJson);
             }
             if (action != null)
             {
                 action.Invoke();
             }
-            dd.SetData("SingleLoadAssetBundleProcess", 1f, true);
-            dd.SetData("LoadAssetBundleProcess", "数据加载完毕...1/1", true);
+            dataService.SetData("SingleLoadAssetBundleProcess", 1f, true);
+            dataService.SetData("LoadAssetBundleProcess", "数据加载完毕...1/1", true);
         }
 
         if (www.error != null)
@@ -177,21 +177,21 @@ public class DBLoader : MonoSingleton<DBLoader>
     /// </summary>
     public void StartDBLoader()
     {
-        StartCoroutine(DownConfig(string.Format("{0}{1}", url, dbpath),(p)=> 
+        StartCoroutine(DownConfig(string.Format("{0}{1}", url, dbpath),(config)=> 
         {
             //服务器数据, 取不到时沿用本地的
-            ManifestItem item = p == null ? olditem : p.GetManifestItem("WanNianLiData.wnl");
+            ManifestItem item = config == null ? olditem : config.GetManifestItem("WanNianLiData.wnl");
             if (olditem.UIID == item.UIID)
             {
                 //数据一致
                 dbaction.Invoke();
-                dd.SetData("SingleLoadAssetBundleProcess", 1f, true);
-                dd.SetData("LoadAssetBundleProcess", "数据加载完毕...1/1", true);
+                dataService.SetData("SingleLoadAssetBundleProcess", 1f, true);
+                dataService.SetData("LoadAssetBundleProcess", "数据加载完毕...1/1", true);
             }
             else
             {
                 //下载DB
-                StartCoroutine(DownDB(string.Format("{0}/{1}", Application.persistentDataPath, dbpath), p.ToString(), dbaction));
+                StartCoroutine(DownDB(string.Format("{0}/{1}", Application.persistentDataPath, dbpath), config.ToString(), dbaction));
             }
 
         }));

@@ -31,11 +31,11 @@ public class DllLoader : MonoSingleton<DllLoader>
         //创建本地dll存储路径
         string datapath = string.Format("{0}/{1}dllConfig{2}.json", Application.persistentDataPath,dllpath, BDLauncher.LoadDllExtraPath);
 
-        string test = Path.GetDirectoryName(datapath);
+        string pPath = Path.GetDirectoryName(datapath);
 
-        if (!Directory.Exists(test))
+        if (!Directory.Exists(pPath))
         {
-            Directory.CreateDirectory(test);
+            Directory.CreateDirectory(pPath);
         }
 
         if (!File.Exists(datapath))
@@ -118,7 +118,7 @@ public class DllLoader : MonoSingleton<DllLoader>
     }
     #endregion
     #region 下载DLL
-    IEnumerator DownDll(string path_dll,string p,Action action)
+    IEnumerator DownDll(string path_dll,string configJson,Action action)
     {
 
         path_dll = BDLauncher.LoadDllExtraPath == string.Empty ? path_dll + "hotfix" + BDLauncher.LoadDllExtraPath + ".dll" : path_dll + BDLauncher.LoadDllExtraPath + "/" + "hotfix" + BDLauncher.LoadDllExtraPath + ".dll";
@@ -152,7 +152,7 @@ public class DllLoader : MonoSingleton<DllLoader>
                 fsa.Close();
                 fsa.Dispose();
                 Debug.Log("dll下载完成");
-                File.WriteAllText(Application.persistentDataPath + "/hotfix/" + "/" + "dllConfig" + BDLauncher.LoadDllExtraPath + ".json", p);
+                File.WriteAllText(Application.persistentDataPath + "/hotfix/" + "/" + "dllConfig" + BDLauncher.LoadDllExtraPath + ".json", configJson);
             }
             if (action != null)
             {
@@ -173,10 +173,10 @@ public class DllLoader : MonoSingleton<DllLoader>
     /// </summary>
     public void StartDllLoader()
     {
-        StartCoroutine(DownConfig(url + dllpath, (p) => 
+        StartCoroutine(DownConfig(url + dllpath, (config) => 
         {
             //服务器数据, 取不到时沿用本地的
-            ManifestItem item = p == null ? olditem : p.GetManifestItem("hotfix" + BDLauncher.LoadDllExtraPath + ".dll");
+            ManifestItem item = config == null ? olditem : config.GetManifestItem("hotfix" + BDLauncher.LoadDllExtraPath + ".dll");
             if (olditem.UIID == item.UIID)
             {
                 //数据一致
@@ -186,7 +186,7 @@ public class DllLoader : MonoSingleton<DllLoader>
             else
             {
                 //下载DLL
-                StartCoroutine(DownDll(Application.persistentDataPath + "/hotfix/", p.ToString(), dllaction));
+                StartCoroutine(DownDll(Application.persistentDataPath + "/hotfix/", config.ToString(), dllaction));
             }
 
         }));

@@ -14,16 +14,16 @@ namespace BDFramework
          /// connection loss or failure the name is re-queued and a LoadAssetBundleDuanWang message
          /// carries the state to resume. action runs once the queue empties.
          /// </summary>
-         public  IEnumerator DownAssestBundle(string url,string path,string p, Queue<string> Queuename,Action action)
+         public  IEnumerator DownAssestBundle(string url,string path,string jsonName, Queue<string> Queuename,Action action)
          {
-            DataListenerService dd = DataListenerServer.Create("BDFrameLife");
+            DataListenerService dataService = DataListenerServer.Create("BDFrameLife");
             // The total is taken before dequeuing so progress reads done/total, e.g. 3/10.
             var count = Queuename.Count;
             while (Queuename.Count>0)
             {
                 if(Application.internetReachability == NetworkReachability.NotReachable)
                 {
-                    dd.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() { jsonname = p, path = path, url = url, Queuename = Queuename }, true);
+                    dataService.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() { jsonname = jsonName, path = path, url = url, Queuename = Queuename }, true);
                     break;
                 }
 
@@ -48,7 +48,7 @@ namespace BDFramework
                     Debug.Log(uwr.error);
                     // Re-queued at the back, so the order changes on retry.
                     Queuename.Enqueue(name);
-                    dd.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() { jsonname = p,path = path, url = url, Queuename = Queuename },true);
+                    dataService.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() { jsonname = jsonName,path = path, url = url, Queuename = Queuename },true);
                     break;
                 }
                 else
@@ -56,26 +56,26 @@ namespace BDFramework
 
                     string spath = Application.persistentDataPath + "/" + path + name;
 
-                    dd.SetData(LocalMessage.LoadAssetBundleProcess, $"正在加载请稍后...{count-Queuename.Count}/{count}", true);
-                    string spath1 = HandleString(spath);
-                    bool IsSud = true;
+                    dataService.SetData(LocalMessage.LoadAssetBundleProcess, $"正在加载请稍后...{count-Queuename.Count}/{count}", true);
+                    string folder = GetFolder(spath);
+                    bool isSucceeded = true;
                     while (!uwr.isDone)
                     {
 
                         if (Application.internetReachability == NetworkReachability.NotReachable)
                         {
                             Queuename.Enqueue(name);
-                            IsSud = false;
-                            dd.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() { jsonname = p, path = path, url = url, Queuename = Queuename }, true);
+                            isSucceeded = false;
+                            dataService.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() { jsonname = jsonName, path = path, url = url, Queuename = Queuename }, true);
                             break;
                         }
 
-                        dd.SetData(LocalMessage.SingleLoadAssetBundleProcess, uwr.downloadProgress, true);
+                        dataService.SetData(LocalMessage.SingleLoadAssetBundleProcess, uwr.downloadProgress, true);
                         // Yield a frame so the download advances and progress is reported each
                         // frame.
                         yield return 0;
                     }
-                    if (uwr.isDone && IsSud)
+                    if (uwr.isDone && isSucceeded)
                     {
 
                         try
@@ -85,7 +85,7 @@ namespace BDFramework
                                 throw new Exception(uwr.error);
                             byte[] b = uwr.downloadHandler.data;
 
-                            Directory.CreateDirectory(spath1);
+                            Directory.CreateDirectory(folder);
                             FileStream fs = File.Create(spath);
                             fs.Write(b, 0, b.Length);
                             fs.Flush();
@@ -93,7 +93,7 @@ namespace BDFramework
                             fs.Dispose();
 
 
-                            dd.SetData(LocalMessage.SingleLoadAssetBundleProcess, uwr.downloadProgress, true);
+                            dataService.SetData(LocalMessage.SingleLoadAssetBundleProcess, uwr.downloadProgress, true);
                             // action fires only after the last file is written.
                             if (Queuename.Count == 0)
                             {
@@ -105,7 +105,7 @@ namespace BDFramework
                         {
                             Debug.Log(e.ToString());
                             Queuename.Enqueue(name);
-                            dd.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() {jsonname = p, path = path, url = url, Queuename = Queuename }, true);
+                            dataService.SetData(LocalMessage.LoadAssetBundleDuanWang, new DownAssestClass() {jsonname = jsonName, path = path, url = url, Queuename = Queuename }, true);
                             break;
                         }
                     }
@@ -140,10 +140,10 @@ namespace BDFramework
             }
         }
 
-        string HandleString(string url)
+        string GetFolder(string filePath)
         {
-            int fileNameIndex = url.LastIndexOf('/');
-            return url.Substring(0, fileNameIndex);
+            int fileNameIndex = filePath.LastIndexOf('/');
+            return filePath.Substring(0, fileNameIndex);
         }
 
      
