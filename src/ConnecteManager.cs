@@ -62,7 +62,7 @@ public class ConnecteManager : MonoBehaviour
     /// 用作游戏模块之间的内部访问数据
     /// </summary>
     public static Dictionary<string, object> DataManagerGame = new Dictionary<string, object>();
-    private DataListenerService dd = DataListenerServer.Create("NetData");
+    private DataListenerService dataService = DataListenerServer.Create("NetData");
 
     /// <summary>
     /// 公共取值入口
@@ -277,16 +277,16 @@ public class ConnecteManager : MonoBehaviour
 
     private void RequestCallBack(object obj)
     {
-        string e = (string)obj;
+        string ips = (string)obj;
         if (IsAgain)
         {
             MonoSingleton<DllLoader>.instance.StartDllLoader();
             IsAgain = false;
         }
-        if (!string.IsNullOrEmpty(e))
+        if (!string.IsNullOrEmpty(ips))
         {
 
-            string[] IPArray = e.Split('#');
+            string[] IPArray = ips.Split('#');
             if (IPArray.Length > 1)
             {
 
@@ -376,7 +376,7 @@ public class ConnecteManager : MonoBehaviour
                             StartConnect(socketHelp.PublicIpAddress);
                         }
 
-                        dd.SetData($"ReceiveConnectStatic{BDFramework.BDLauncher.LoadDllExtraPath}", connected,true);
+                        dataService.SetData($"ReceiveConnectStatic{BDFramework.BDLauncher.LoadDllExtraPath}", connected,true);
                     }
 
                 }
@@ -404,15 +404,15 @@ public class ConnecteManager : MonoBehaviour
             Dispose(false);
         }
     }
-    bool statelock = false;
+    bool stateChanged = false;
     void Update()
     {
 
-        if (statelock)
+        if (stateChanged)
         {
             lock (lock_object)
             {
-                statelock = false;
+                stateChanged = false;
                 if (connected)
                 {
                     CheckResServerNetWorkReady();
@@ -429,13 +429,13 @@ public class ConnecteManager : MonoBehaviour
                 }
                 else
                 {
-                    dd.SetData($"ReceiveConnectStatic{BDFramework.BDLauncher.LoadDllExtraPath}", connected, true);
+                    dataService.SetData($"ReceiveConnectStatic{BDFramework.BDLauncher.LoadDllExtraPath}", connected, true);
                 }
             }
 
         }
 
-        if (_msg.Count != 0 && islock)
+        if (_msg.Count != 0 && hasMsg)
         {
             lock (_msg)
             {
@@ -448,13 +448,13 @@ public class ConnecteManager : MonoBehaviour
                 }
                 else
                 {
-                    dd.SetData($"ReceiveMsg{BDFramework.BDLauncher.LoadDllExtraPath}", data,true);
+                    dataService.SetData($"ReceiveMsg{BDFramework.BDLauncher.LoadDllExtraPath}", data,true);
 
                 }
 
                 if (_msg.Count == 0)
                 {
-                    islock = false;
+                    hasMsg = false;
                 }
             }
 
@@ -488,8 +488,8 @@ public class ConnecteManager : MonoBehaviour
         {
             if (socketHelp.IsXinTiao)
             {
-                var dd = DateTime.Now - socketHelp.ReceIveTime;
-                if (dd.TotalSeconds > 7)
+                var silence = DateTime.Now - socketHelp.ReceIveTime;
+                if (silence.TotalSeconds > 7)
                 {
                     Dispose(false);
                 }
@@ -546,17 +546,17 @@ public class ConnecteManager : MonoBehaviour
         lock (_msg)
         {
             _msg.Enqueue(data);
-            islock = true;
+            hasMsg = true;
         }
     }
-    bool islock = false;
+    bool hasMsg = false;
     public void SetConnectStateLock(bool isconnect)
     {
         lock (lock_object)
         {
             BDebug.Log("connected：" + isconnect, "green");
             connected = isconnect;
-            statelock = true;
+            stateChanged = true;
         }
 
     }

@@ -47,7 +47,7 @@ public class HttpHelper : MonoSingleton<HttpHelper>
         }
 
     }
-    DataListenerService dd = DataListenerServer.Create("NetData");
+    DataListenerService dataService = DataListenerServer.Create("NetData");
     public void GetPIC(string sUrl, Action<Texture2D> action)
     {
         if (string.IsNullOrEmpty(sUrl))
@@ -67,10 +67,10 @@ public class HttpHelper : MonoSingleton<HttpHelper>
         {
             Debug.Log("www.error:" + www.error);
         }
-        Texture2D sprite;
-        if (www.error == null && (sprite = www.texture) != null)
+        Texture2D texture;
+        if (www.error == null && (texture = www.texture) != null)
         {
-            action(sprite);
+            action(texture);
         }
 
     }
@@ -192,7 +192,7 @@ public class HttpHelper : MonoSingleton<HttpHelper>
             if (uwr.isHttpError || uwr.isNetworkError)
             {
                 Debug.Log(string.Format("=======================ReceiveApiError{0}", BDLauncher.LoadDllExtraPath));
-                dd.SetData(string.Format("ReceiveApiError{0}", BDLauncher.LoadDllExtraPath), uwr.error);
+                dataService.SetData(string.Format("ReceiveApiError{0}", BDLauncher.LoadDllExtraPath), uwr.error);
             }
             else
             {
@@ -202,15 +202,15 @@ public class HttpHelper : MonoSingleton<HttpHelper>
                     var result = JsonConvert.DeserializeObject<ApiResult>(uwr.downloadHandler.text);
                     if (result.ReturnCode == 998)
                     {
-                        dd.SetData("ErrorLoginmain", result);
+                        dataService.SetData("ErrorLoginmain", result);
                     }
                     else if (transform == null)
                     {
-                        dd.SetData(string.Format("ReceiveApiMessage1{0}", BDLauncher.LoadDllExtraPath), result);
+                        dataService.SetData(string.Format("ReceiveApiMessage1{0}", BDLauncher.LoadDllExtraPath), result);
                     }
                     else
                     {
-                        dd.SetData(string.Format("ReceiveApiMessage2{0}", BDLauncher.LoadDllExtraPath), new KeyValuePair<Transform, ApiResult>(transform, result));
+                        dataService.SetData(string.Format("ReceiveApiMessage2{0}", BDLauncher.LoadDllExtraPath), new KeyValuePair<Transform, ApiResult>(transform, result));
                     }
                 }
                 else
@@ -233,13 +233,13 @@ public class HttpHelper : MonoSingleton<HttpHelper>
             if (uwr.isHttpError || uwr.isNetworkError)
             {
                 Debug.LogError(uwr.error);
-                dd.SetData(string.Format("ReceiveApiError{0}", BDLauncher.LoadDllExtraPath), uwr.error);
+                dataService.SetData(string.Format("ReceiveApiError{0}", BDLauncher.LoadDllExtraPath), uwr.error);
             }
             else
             {
                 BDebug.Log(string.Format("数据分发：{0}", uwr.downloadHandler.text), "#00EEEE");
                 var result = JsonConvert.DeserializeObject<ApiResult>(uwr.downloadHandler.text);
-                dd.SetData(string.Format("ReceiveApiMessage{0}", BDLauncher.LoadDllExtraPath), result);
+                dataService.SetData(string.Format("ReceiveApiMessage{0}", BDLauncher.LoadDllExtraPath), result);
             }
         }
     }
