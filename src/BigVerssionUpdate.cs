@@ -86,7 +86,7 @@ public class BigVerssionUpdate
 
         }
     }
-    void http1DownLoadState()
+    void DownloadFinished()
     {
 
         httpThreadFinish = true;
@@ -291,7 +291,7 @@ public class BigVerssionUpdate
         }
 
         httpdownloadapp = new HttpDownLoad();
-        httpdownloadapp.DownLoad(wwwurl, localPath, savefilename, http1DownLoadState, System.Threading.ThreadPriority.Normal);
+        httpdownloadapp.DownLoad(wwwurl, localPath, savefilename, DownloadFinished, System.Threading.ThreadPriority.Normal);
 
     }
 

@@ -5,7 +5,7 @@ public class ShakePhone : MonoBehaviour
     public Action ShakeAction;
     float strength = 1f;//设置摇晃重力感应强度，可根据手机设置
     float old_y = 0, new_y = 0, max_y = 0, min_y = 0, d_y;
-    int i = 0;
+    int shakeCount = 0;
 
     private void Update()
     {
@@ -24,7 +24,7 @@ public class ShakePhone : MonoBehaviour
         // several times per frame, so the rise is used up by the first.
         if (d_y > strength)
         {
-            i++;
+            shakeCount++;
             d_y = 0;
             ShakeAction();
         }

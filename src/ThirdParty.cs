@@ -53,10 +53,10 @@ public class ThirdParty : MonoSingleton<ThirdParty>
     {
         // New Java objects are created on every call, and the result is whatever string
         // MonitorBatteryState returns.
-        AndroidJavaObject jc = new AndroidJavaObject("com.example.renrerel.Batteryctivity");
-        AndroidJavaClass jc1 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo1 = jc1.GetStatic<AndroidJavaObject>("currentActivity");
-        return jc.CallStatic<string>("MonitorBatteryState", jo1);
+        AndroidJavaObject battery = new AndroidJavaObject("com.example.renrerel.Batteryctivity");
+        AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
+        return battery.CallStatic<string>("MonitorBatteryState", currentActivity);
     }
     /// <summary>
     /// data is expected as "level|scale|charging". For example, "50|100|1" gives a progress of 0.5.
@@ -74,11 +74,11 @@ public class ThirdParty : MonoSingleton<ThirdParty>
     
   public int  CheckDingDing()
     {
-        AndroidJavaObject jc = new AndroidJavaObject("com.Rendabex.licaidoudizhu.CommonUtil");
-        AndroidJavaObject jc1 = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-        int A = jc.Call<int>("CheckDingDing", jc1);
-        UnityEngine.Debug.LogError("是否安装--"+A);
-        return A;
+        AndroidJavaObject util = new AndroidJavaObject("com.Rendabex.licaidoudizhu.CommonUtil");
+        AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        int installed = util.Call<int>("CheckDingDing", currentActivity);
+        UnityEngine.Debug.LogError("是否安装--"+installed);
+        return installed;
     }
     #region Sharing
 

@@ -172,9 +172,9 @@ public class TryGetLocalLoaction : MonoBehaviour
 
         // geoconv takes longitude before latitude. from and to select the coordinate systems
         // converted between.
-        string sb2 = MapServiceUrl + "geoconv/v1/?coords=" + lng + "," + lat + "&from=1&to=5&ak=YOUR_BAIDU_AK";
+        string convertUrl = MapServiceUrl + "geoconv/v1/?coords=" + lng + "," + lat + "&from=1&to=5&ak=YOUR_BAIDU_AK";
 
-        WWW ww = new WWW(sb2);
+        WWW ww = new WWW(convertUrl);
         yield return ww;
 
         if (string.IsNullOrEmpty(ww.error))
@@ -189,9 +189,9 @@ public class TryGetLocalLoaction : MonoBehaviour
 
                 // geocoder wants "lat,lng", so the converted y goes first. For example, x=116.40
                 // and y=39.91 gives location=39.91,116.40.
-                string sb = MapServiceUrl + "geocoder/v2/?output=json&ak=YOUR_BAIDU_AK&location=" + locationdata["result"][0]["y"].ToJson() + "," + locationdata["result"][0]["x"].ToJson();
+                string addressUrl = MapServiceUrl + "geocoder/v2/?output=json&ak=YOUR_BAIDU_AK&location=" + locationdata["result"][0]["y"].ToJson() + "," + locationdata["result"][0]["x"].ToJson();
 
-                WWW www = new WWW(sb);
+                WWW www = new WWW(addressUrl);
 
                 yield return www;
 

@@ -59,12 +59,12 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
         }
 
         //昵称  uid
-        string ttFormat = "{{\"nickname\":{0},\"uid\":\"{1}\"}}";
-        Debug.Log(ttFormat);
-        string tt = string.Format(ttFormat, Newtonsoft.Json.JsonConvert.ToString(mynickname), Uid);
+        string loginInfoFormat = "{{\"nickname\":{0},\"uid\":\"{1}\"}}";
+        Debug.Log(loginInfoFormat);
+        string loginInfo = string.Format(loginInfoFormat, Newtonsoft.Json.JsonConvert.ToString(mynickname), Uid);
 
-        Debug.Log(tt);
-        Debug.Log(tt.Length);
+        Debug.Log(loginInfo);
+        Debug.Log(loginInfo.Length);
 
         string uid = "1";
         string[] wildcard = new string[] { "0x001", "0x002" };//房间id
@@ -75,7 +75,7 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
         // the callback, and this coroutine does not wait for it.
         try
         {
-            YunVaImSDK.instance.YunVaOnLogin(tt, uid, wildcard, 0, data =>
+            YunVaImSDK.instance.YunVaOnLogin(loginInfo, uid, wildcard, 0, data =>
             {
                 if (data.result == 0)
                 {
@@ -121,15 +121,15 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
     {
         Debug.Log("停止录音");
         //停止录音
-        YunvaIM.YunVaImSDK.instance.RecordStopRequest(data1 =>
+        YunvaIM.YunVaImSDK.instance.RecordStopRequest(stopResp =>
         {
-            Debug.Log("停止录音返回:" + data1.strfilepath);
-        }, data2 =>
+            Debug.Log("停止录音返回:" + stopResp.strfilepath);
+        }, uploadResp =>
         {
-            Debug.Log("上传返回:" + data2.fileurl);
-        }, data3 =>
+            Debug.Log("上传返回:" + uploadResp.fileurl);
+        }, speechResp =>
         {
-            Debug.Log("识别返回:" + data3.text);
+            Debug.Log("识别返回:" + speechResp.text);
         });
     }
 
@@ -140,31 +140,31 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
     {
         Debug.Log("结束录制，并上传至服务器");
         //停止录音
-        YunvaIM.YunVaImSDK.instance.RecordStopRequest(data1 =>
+        YunvaIM.YunVaImSDK.instance.RecordStopRequest(stopResp =>
         {
-            Debug.Log("此条录音时长为" + data1.time);
+            Debug.Log("此条录音时长为" + stopResp.time);
             // The static RecordTime keeps the last reported duration, shared by all instances.
-            RecordTime = data1.time;
+            RecordTime = stopResp.time;
 
-            Debug.Log("停止录音返回:" + data1.strfilepath);
+            Debug.Log("停止录音返回:" + stopResp.strfilepath);
 
-        }, data2 =>
+        }, uploadResp =>
         {
-            Debug.Log("上传返回:" + data2.fileurl);
+            Debug.Log("上传返回:" + uploadResp.fileurl);
 
             //上传至服务器
-            if(data2.fileurl!=null)
+            if(uploadResp.fileurl!=null)
             {
-                RecordPath = data2.fileurl;
+                RecordPath = uploadResp.fileurl;
                 Debug.Log("上传上传返回至服务器");
                 // Must be assigned before FinishRecord. It runs after RecordPath holds the
                 // uploaded URL.
                 SendRecordFunciton();
                     
             }
-        }, data3 =>
+        }, speechResp =>
         {
-            Debug.Log("识别返回:" + data3.text);
+            Debug.Log("识别返回:" + speechResp.text);
         });
     }
 
@@ -178,9 +178,9 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
         //开始播放
         YunvaIM.YunVaImSDK.instance.RecordStartPlayRequest(string.Empty,
             path, DateTime.Now.ToFileTime().ToString(),
-            data2 =>
+            playResp =>
             {
-                if (data2.result == 0)
+                if (playResp.result == 0)
                 {
                     Debug.Log("播放成功");
 
@@ -209,24 +209,24 @@ public class YaYaRecordManger : MonoSingleton<YaYaRecordManger>
     /// <summary>
     /// 停止录音回调
     /// </summary>
-    static Action<ImRecordStopResp> st;
+    static Action<ImRecordStopResp> stopRecordCallBack;
     /// <summary>
     /// 上传文件回调
     /// </summary>
-    static Action<ImUploadFileResp> su;
+    static Action<ImUploadFileResp> uploadFileCallBack;
     /// <summary>
     /// 语音识别回调
     /// </summary>
-    static Action<ImSpeechStopResp> sv;
+    static Action<ImSpeechStopResp> speechCallBack;
 
     /// <summary>
     /// 语音识别开始回调
     /// </summary>
-    static Action<ImSpeechStopResp> sw;
+    static Action<ImSpeechStopResp> speechStartCallBack;
     /// <summary>
     /// 录音文件播放完成的回调
     /// </summary>
-    static Action<ImRecordFinishPlayResp> sx;
+    static Action<ImRecordFinishPlayResp> finishPlayCallBack;
     #endregion
 
     public static uint RecordTime = 0;
